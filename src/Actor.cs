@@ -383,6 +383,17 @@ public partial class Actor : MonoBehaviour {
 		}
 	}
 
+	void putText(string text){
+		if(!this.textContainer)
+			this._createTextContainer();
+		var camera = (AppObject.getGameObject("Camera") as GameObject).camera;
+		var head = camera.WorldToViewportPoint(new Vector3(transform.position.x, transform.position.y + this.getHeight(), transform.position.z));
+		for(var i=0;i<6;i++){
+			textsGUI[i].text = text;
+			textsGUI[i].transform.position = head;
+		}
+	}
+
 	public virtual void changeAnimationSheet(string size, bool resize){
 		this.changeSize(size);
 	}
@@ -903,7 +914,7 @@ public partial class Actor : MonoBehaviour {
 			int posY = (int)(backgroundPointer.getProcessedHeight() / 2);
 			int negY = (int)(0- backgroundPointer.getProcessedHeight() / 2);
 			int negX = (int)(0- backgroundPointer.getProcessedWidth() / 2);
-			int posX = (int)(0- (backgroundPointer.getProcessedWidth() ));
+			int posX = (int)(backgroundPointer.getProcessedWidth() / 2);
 			
 			var maxX = Mathf.RoundToInt(col.collider.bounds.center.x - col.collider.bounds.extents.x);
 			var minX = Mathf.RoundToInt(col.collider.bounds.center.x + col.collider.bounds.extents.x);
@@ -1438,10 +1449,12 @@ public partial class Actor : MonoBehaviour {
 		if(direction == ActorDirection.Right)
 			animation_name= "Right";
 
+		_animation = status_name +animation_name;
 		animationController.playAnimation(status_name +animation_name);
 	}
 
 	public virtual void playAnimation(string anim){
+		_animation = anim;
 		animationController.playAnimation(anim);
 	}
 	
@@ -1598,8 +1611,8 @@ public partial class Actor : MonoBehaviour {
 	}
 	
 	public virtual void OnDestroy(){
-		if(animController != null)
-			UnityScript.Lang.UnityRuntimeServices.Invoke(animController, "destroy", new object[0], typeof(MonoBehaviour));
+		if(animationController != null)
+			UnityScript.Lang.UnityRuntimeServices.Invoke(animationController, "destroy", new object[0], typeof(MonoBehaviour));
 	}
 
 	private class QueuedAction : Boo.Lang.ICallable {

@@ -1,0 +1,1 @@
+public enum ActorStatus { Idle, Walking, Talking, Taking }

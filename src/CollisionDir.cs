@@ -1,0 +1,1 @@
+public enum CollisionDir { No, Right }

@@ -1,0 +1,1 @@
+public enum GameStatus { Playing, CutScene }

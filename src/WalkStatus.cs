@@ -1,0 +1,1 @@
+public enum WalkStatus { Stopped, Walking }
