@@ -95,6 +95,14 @@ public static class Scene {
 		}
 	}
 
+	// Frames until the test's condition holds; fails past a minute of frames.
+	public static void tickUntil(Actor actor, Func<bool> done){
+		for(var frames = 0; !done(); frames++){
+			Assert.True(frames < 1800, "the condition never held");
+			tick(actor);
+		}
+	}
+
 	// Frames until the actor's queue is empty; fails past a minute of frames.
 	public static int run(Actor actor){
 		var frames = 0;
