@@ -125,7 +125,6 @@ namespace UnityEngine {
 
 		public Renderer renderer { get { return this.gameObject.renderer; } }
 		public Collider collider { get { return this.gameObject.collider; } }
-		public Camera camera { get { return this.gameObject.camera; } }
 		public GUIText guiText { get { return this.GetComponent(typeof(GUIText)) as GUIText; } }
 	}
 

@@ -21,6 +21,7 @@ public static class Scene {
 		Application.loadedLevelName = "";
 		AppObject.setVar("closeDirection", null);
 		AppObject.setVar("botasPuestas", null);
+		AppObject.setVar("llaveCogido", null);
 		AppObject.setGameStatus(GameStatus.Playing);
 		Recorder.events.Clear();
 		Recorder.updates = 0;
@@ -121,11 +122,11 @@ public class Recorder : CallbackClass {
 
 	public static int updates;
 
-	public override void Start(){ events.Add("Start"); }
+	public override void Start(){ events.Add("Start " + this.parent.name); }
 
 	public override void Update(){ updates++; }
 
-	public override void notify(string @event, object param){ events.Add(@event); }
+	public override void notify(string @event, object param){ events.Add(param == null ? @event : @event + " " + param); }
 }
 
 // A queued action of a test's own.
