@@ -34,7 +34,7 @@ public partial class Actor : MonoBehaviour {
 
 	public bool headInBody = false;
 
-	Color originalColor= new Color(255,255,255);
+	Color originalColor= new Color(1,1,1);
 
 	AnimationController animationController;
 
@@ -679,7 +679,7 @@ public partial class Actor : MonoBehaviour {
 			this.actionQueue.push(new QueuedAction(() => { return this._setStatus(ActorStatus.Taking); }));
 		}
 		else
-			animationController.playAnimation(animation);
+			this.actionQueue.push(new QueuedAction(() => { animationController.playAnimation(animation); return true; }));
 
 		this.actionQueue.push(new QueuedAction(() => {
 			var status = this.getAnimationController().animationStatus();

@@ -49,6 +49,18 @@ public class ItemTests {
 	}
 
 	[Fact]
+	public void takeWithItsOwnAnimationPlaysItInTurnAfterTheWalk(){
+		var hero = Scene.build();
+		var key = GameObject.Find("Llave").GetComponent(typeof(ItemInterface)) as ItemInterface;
+		hero.goTo(new Vector3(300, 100, 0));
+		hero.take(key, null, "Wave");
+		Scene.tickUntil(hero, () => hero.getInventory().items.Count > 0);
+		Assert.Equal(new Vector2(300, 100), (Vector2)hero.transform.position);
+		Assert.Equal("Wave", (hero.GetComponent(typeof(Animator)) as Animator).stateName);
+		Assert.InRange(hero.getAnimationController().animationStatus(), 0.5f, 0.57f);
+	}
+
+	[Fact]
 	public void addItemAndDropKeepTheInventoryAndItsPanelTogether(){
 		var hero = Scene.build();
 		hero.addItem("mapa");

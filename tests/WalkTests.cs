@@ -84,7 +84,6 @@ public class WalkTests {
 		for(var y = 0; y < 1080; y++)
 			background.sizeMap.SetPixel(560, y, new Color(1 - y / 1080f, 0, 0));
 		background.lightMap.SetPixel(560, 340, new Color(0.25f, 0, 0));
-		hero.setColor(new Color(0.9f, 0.8f, 0.7f));
 
 		hero.goTo(new Vector3(-400, -200, 0));
 		Scene.run(hero);
@@ -93,16 +92,22 @@ public class WalkTests {
 		Assert.Equal(69, hero.transform.localScale.y);
 		Assert.Equal(205, hero.speed);
 		Assert.Equal(-142, hero.transform.position.z);
-		var color = (hero.renderer as SpriteRenderer).color;
-		Assert.Equal(0.65f, color.r, 4);
-		Assert.Equal(0.45f, color.b, 4);
+		// With no setColor the light darkens white.
+		Assert.Equal(0.75f, (hero.renderer as SpriteRenderer).color.g, 4);
 
 		// Off the map the size is 0: the scale and speed stay, and the light is 0.
+		hero.setColor(new Color(0.9f, 0.8f, 0.7f));
 		hero.goTo(new Vector3(-300, -200, 0));
 		Scene.run(hero);
 		Assert.Equal(69, hero.transform.localScale.x);
 		Assert.Equal(205, hero.speed);
 		Assert.Equal(0.9f, (hero.renderer as SpriteRenderer).color.r, 4);
+
+		hero.goTo(new Vector3(-400, -200, 0));
+		Scene.run(hero);
+		var color = (hero.renderer as SpriteRenderer).color;
+		Assert.Equal(0.65f, color.r, 4);
+		Assert.Equal(0.45f, color.b, 4);
 	}
 
 	[Fact]
