@@ -95,7 +95,7 @@ public class WalkTests {
 		// With no setColor the light darkens white.
 		Assert.Equal(0.75f, (hero.renderer as SpriteRenderer).color.g, 4);
 
-		// Off the map the size is 0: the scale and speed stay, and the light is 0.
+		// setColor is the base from now on. Off the map the size is 0: the scale and speed stay, and the light is 0.
 		hero.setColor(new Color(0.9f, 0.8f, 0.7f));
 		hero.goTo(new Vector3(-300, -200, 0));
 		Scene.run(hero);
