@@ -93,7 +93,7 @@ public partial class Actor : MonoBehaviour {
 	}
 
 	public virtual void forceSetIn(string name){
-		forceSetIn(AppObject.getGameObject(name) as GameObject);
+		forceSetIn(AppObject.getGameObject(name));
 	}
 
 	public virtual void forceSetIn(GameObject go){
@@ -103,7 +103,7 @@ public partial class Actor : MonoBehaviour {
 	}
 
 	public virtual void setIn(string name){
-		this.setIn(AppObject.getGameObject(name) as GameObject);
+		this.setIn(AppObject.getGameObject(name));
 	}
 
 	public virtual void setIn(GameObject go){
@@ -235,7 +235,7 @@ public partial class Actor : MonoBehaviour {
 
 		Debug.Log("////////////MULTIPLE CHANGESIZE/////");
 
-		var background = AppObject.getGameObject("Scene") as GameObject;
+		var background = AppObject.getGameObject("Scene");
 
 		var randomRange = UnityEngine.Random.Range(0,10000);
 		randomName = randomRange;
@@ -386,7 +386,7 @@ public partial class Actor : MonoBehaviour {
 	void putText(string text){
 		if(!this.textContainer)
 			this._createTextContainer();
-		var camera = (AppObject.getGameObject("Camera") as GameObject).camera;
+		var camera = AppObject.getGameObject("Camera").camera;
 		var head = camera.WorldToViewportPoint(new Vector3(transform.position.x, transform.position.y + this.getHeight(), transform.position.z));
 		for(var i=0;i<6;i++){
 			textsGUI[i].text = text;
@@ -442,8 +442,8 @@ public partial class Actor : MonoBehaviour {
 		actionQueue.push(new QueuedAction(() => {
 			if(this.closingUp)
 				return true;
-			var closeUpL = AppObject.getGameObject("closeUpFirst") as GameObject;
-			var closeUpR = AppObject.getGameObject("closeUpSecond") as GameObject;
+			var closeUpL = AppObject.getGameObject("closeUpFirst");
+			var closeUpR = AppObject.getGameObject("closeUpSecond");
 
 			if(position=="left"){
 
@@ -460,9 +460,9 @@ public partial class Actor : MonoBehaviour {
 		actionQueue.push(new QueuedAction(() => {
 			if(this.closingUp)
 				return true;
-			var background = AppObject.getGameObject("BackgroundFade") as GameObject;
-			var closeUpL = AppObject.getGameObject("closeUpFirst") as GameObject;
-			var closeUpR = AppObject.getGameObject("closeUpSecond") as GameObject;
+			var background = AppObject.getGameObject("BackgroundFade");
+			var closeUpL = AppObject.getGameObject("closeUpFirst");
+			var closeUpR = AppObject.getGameObject("closeUpSecond");
 			background.SetActive(true);
 
 
@@ -485,13 +485,13 @@ public partial class Actor : MonoBehaviour {
 
 			if(position=="right"){
 
-				(AppObject.getGameObject("closeUp") as GameObject).transform.position = new Vector3(425,0,0);
-				(AppObject.getGameObject("closeUpSecond") as GameObject).transform.localPosition = new Vector3(2.91f,0,0);
+				AppObject.getGameObject("closeUp").transform.position = new Vector3(425,0,0);
+				AppObject.getGameObject("closeUpSecond").transform.localPosition = new Vector3(2.91f,0,0);
 			}
 
 			if(position=="left"){
-				(AppObject.getGameObject("closeUp") as GameObject).transform.position = new Vector3(-425,0,0);
-				(AppObject.getGameObject("closeUpSecond") as GameObject).transform.localPosition = new Vector3(-2.91f,0,0);
+				AppObject.getGameObject("closeUp").transform.position = new Vector3(-425,0,0);
+				AppObject.getGameObject("closeUpSecond").transform.localPosition = new Vector3(-2.91f,0,0);
 
 			}
 
@@ -500,7 +500,7 @@ public partial class Actor : MonoBehaviour {
 
 		actionQueue.push(new QueuedAction(() => {
 			_say(text, s, string.Empty,true);
-			var camera = (AppObject.getGameObject("Camera") as GameObject).camera;
+			var camera = AppObject.getGameObject("Camera").camera;
 			var eachbox = Screen.width/3;
 
 			Vector3 guiTextPosition = Vector3.zero;
@@ -519,7 +519,7 @@ public partial class Actor : MonoBehaviour {
 
 			return true; }));
 		actionQueue.push(new QueuedAction(() => {
-			var eye = AppObject.getGameObject("closeUpSecond") as GameObject;
+			var eye = AppObject.getGameObject("closeUpSecond");
 			if(!Boo.Lang.Runtime.RuntimeServices.ToBool(AppObject.getVar("closeDirection")))
 				AppObject.setVar("closeDirection","up");
 			if("side".Equals(AppObject.getVar("closeDirection"))){
@@ -537,9 +537,9 @@ public partial class Actor : MonoBehaviour {
 		
 		if(hide){
 			actionQueue.push(new QueuedAction(() => {
-				var background = AppObject.getGameObject("BackgroundFade") as GameObject;
-				var closeUpL = AppObject.getGameObject("closeUpFirst") as GameObject;
-				var closeUpR = AppObject.getGameObject("closeUpSecond") as GameObject;
+				var background = AppObject.getGameObject("BackgroundFade");
+				var closeUpL = AppObject.getGameObject("closeUpFirst");
+				var closeUpR = AppObject.getGameObject("closeUpSecond");
 				
 				background.SetActive(true);
 
@@ -568,7 +568,7 @@ public partial class Actor : MonoBehaviour {
 					}else{
 						AppObject.setVar("closeDirection","side");
 					}
-					(AppObject.getGameObject("closeUp") as GameObject).transform.position = new Vector3(48000,0,0);
+					AppObject.getGameObject("closeUp").transform.position = new Vector3(48000,0,0);
 					return true;
 				}));
 		}
@@ -650,7 +650,7 @@ public partial class Actor : MonoBehaviour {
 			var item = new Item(data.id);
 			AppObject.setVar(item.internalID+"Cogido",true);
 			this.inventory.addItem(item);
-			var gobject = (AppObject.getGameObject("InventoryButton") as GameObject);
+			var gobject = AppObject.getGameObject("InventoryButton");
 			(gobject.GetComponent(typeof(InventoryButton)) as InventoryButton ).take(item);
 			AppObject.gui.generateInventoryObjects();
 			return true;
@@ -699,7 +699,7 @@ public partial class Actor : MonoBehaviour {
 				return false;
 
 			this._setStatus(ActorStatus.Idle);
-			var gobject = (AppObject.getGameObject("InventoryButton") as GameObject);
+			var gobject = AppObject.getGameObject("InventoryButton");
 			(gobject.GetComponent(typeof(InventoryButton)) as InventoryButton ).take(data.data.getItem());
 
 
@@ -750,7 +750,7 @@ public partial class Actor : MonoBehaviour {
 	}
 	
 	public virtual void goTo(string item){
-		var go = (AppObject.getGameObject(item) as GameObject);
+		var go = AppObject.getGameObject(item);
 		_goTo(go.transform.position.x,go.transform.position.y);
 	}
 
@@ -890,7 +890,7 @@ public partial class Actor : MonoBehaviour {
 	}
 	
 	private void _createBackgroundPointer(){
-		var obj =  AppObject.getGameObject("Fondo") as GameObject;
+		var obj =  AppObject.getGameObject("Fondo");
 		this.backgroundPointer = obj.GetComponent(typeof(Background)) as Background;
 	}
 	
@@ -898,13 +898,13 @@ public partial class Actor : MonoBehaviour {
 	private Vector2 checkCollider(float toX, float toY){
 		
 		
-		if(!(AppObject.getGameObject("colliders") as GameObject))
+		if(!AppObject.getGameObject("colliders"))
 			return new Vector2(toX,toY);
 		
 		if(! this.backgroundPointer)
 			this._createBackgroundPointer();
 		
-		var colliders = AppObject.getGameObject("colliders") as GameObject;
+		var colliders = AppObject.getGameObject("colliders");
 		
 		foreach( Transform col in colliders.transform){
 
@@ -1323,7 +1323,7 @@ public partial class Actor : MonoBehaviour {
 		actionQueue.push(new QueuedAction(() => {
 			
 			Debug.Log("Pido "+data.name);
-			var cuerpo = AppObject.getGameObject(data.name) as GameObject;
+			var cuerpo = AppObject.getGameObject(data.name);
 			Debug.Log(cuerpo);
 			Debug.Log(cuerpo.GetType());
 			
@@ -1524,7 +1524,7 @@ public partial class Actor : MonoBehaviour {
 		};
 		actionQueue.push(new QueuedAction(() => {
 			Debug.Log("Miro a "+data.point);
-			var hit = AppObject.getGameObject(data.point) as GameObject;
+			var hit = AppObject.getGameObject(data.point);
 			if(!hit){
 				Debug.Log("No he podido mirar a "+data.point);
 				return true;
