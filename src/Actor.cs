@@ -351,18 +351,18 @@ public partial class Actor : MonoBehaviour {
 			
 			textsGUI[i] = guis[i].AddComponent("GUIText") as GUIText;
 			
-			textsGUI[i].guiText.anchor = TextAnchor.LowerCenter;
-			textsGUI[i].guiText.alignment = TextAlignment.Center;
-			textsGUI[i].guiText.font = this.font;
+			textsGUI[i].anchor = TextAnchor.LowerCenter;
+			textsGUI[i].alignment = TextAlignment.Center;
+			textsGUI[i].font = this.font;
 			
 			if(Screen.height < 960)
-				textsGUI[i].guiText.fontSize = 24;
+				textsGUI[i].fontSize = 24;
 			else if(Screen.height >= 960 && Screen.height < 1080)
-				textsGUI[i].guiText.fontSize = 27;
+				textsGUI[i].fontSize = 27;
 			else
-				textsGUI[i].guiText.fontSize = 30;
+				textsGUI[i].fontSize = 30;
 			
-			textsGUI[i].guiText.color = i==0 ? this.fontColor : Color.black;
+			textsGUI[i].color = i==0 ? this.fontColor : Color.black;
 			
 			if(i==1){
 				textsGUI[i].pixelOffset = new Vector2(-1, 1);
@@ -881,7 +881,7 @@ public partial class Actor : MonoBehaviour {
 					newVal = 0;
 				if(newVal < 0)
 					newVal = 7;
-				this._setDirection( (ActorDirection)Enum.Parse(typeof(ActorDirection), newVal.ToString()) );
+				this._setDirection((ActorDirection)newVal);
 				this._setWaitTime(0.05f);
 			return true; }));
 				
@@ -1491,7 +1491,7 @@ public partial class Actor : MonoBehaviour {
 	bool _endText(){
 		this.putText(string.Empty);	
 		
-		textContainer.gameObject.SetActive(false);
+		textContainer.SetActive(false);
 		
 		if(this._endAnimation)	
 			this._setStatus(ActorStatus.Idle);
@@ -1531,14 +1531,14 @@ public partial class Actor : MonoBehaviour {
 			}
 			
 			if(data.toTalk){
-				if(hit.gameObject.transform.position.x < transform.position.x)
+				if(hit.transform.position.x < transform.position.x)
 					this._setDirection(ActorDirection.DownLeft);
 				else
 					this._setDirection(ActorDirection.DownRight);
 				return true;
 			}
 			
-			var posPoint = hit.gameObject.transform.position;
+			var posPoint = hit.transform.position;
 			
 			var fromVector = new Vector2(
 				this.transform.position.x,
@@ -1581,7 +1581,7 @@ public partial class Actor : MonoBehaviour {
 
 		if(anim != "Default"){
 			Debug.Log("Animacion "+anim);
-			(GetComponent(typeof(Actor)) as Actor).playAnimation(anim);
+			this.playAnimation(anim);
 		}
 		else if(this.name=="Heroe"){
 			if(this.direction== ActorDirection.Down) this._setDirection(ActorDirection.DownLeft);
@@ -1612,7 +1612,7 @@ public partial class Actor : MonoBehaviour {
 	
 	public virtual void OnDestroy(){
 		if(animationController != null)
-			UnityScript.Lang.UnityRuntimeServices.Invoke(animationController, "destroy", new object[0], typeof(MonoBehaviour));
+			animationController.destroy();
 	}
 
 	private class QueuedAction : Boo.Lang.ICallable {

@@ -71,8 +71,6 @@ namespace UnityEngine {
 			live.Add(this);
 		}
 
-		public GameObject gameObject { get { return this; } }
-
 		public void SetActive(bool value){ this.activeSelf = value; }
 
 		public Component GetComponent(Type type){

@@ -1,6 +1,5 @@
 // Stand-in for UnityScript's runtime (UnityScript.Lang), written for this project: its growable
-// Array and its late-bound method call, doing only what the game's code calls.
-using System;
+// Array, doing only what the game's code calls.
 using System.Collections.Generic;
 
 namespace UnityScript.Lang {
@@ -13,12 +12,6 @@ namespace UnityScript.Lang {
 			var first = this[0];
 			this.RemoveAt(0);
 			return first;
-		}
-	}
-
-	public static class UnityRuntimeServices {
-		public static object Invoke(object target, string name, object[] args, Type scriptBaseType){
-			return target.GetType().GetMethod(name).Invoke(target, args);
 		}
 	}
 }
