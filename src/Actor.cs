@@ -109,10 +109,8 @@ public partial class Actor : MonoBehaviour {
 	public virtual void setIn(GameObject go){
 		var fnc = new QueuedAction(() => {
 			Debug.Log("setin "+name);
-			var x = go.transform.position.x;
-			transform.position = new Vector3(x, transform.position.y, transform.position.z);
-			var y = go.transform.position.y;
-			transform.position = new Vector3(transform.position.x, y, transform.position.z);
+			transform.position = new Vector3(go.transform.position.x, transform.position.y, transform.position.z);
+			transform.position = new Vector3(transform.position.x, go.transform.position.y, transform.position.z);
 			_redimByBackground();
 			return true;
 		});
@@ -196,7 +194,6 @@ public partial class Actor : MonoBehaviour {
 	}
 
 	private void changeSizeSingle(string size){
-		var other=this;
 		if(!GetComponent(typeof(Animator))) return;
 
 		var myAnimator = GetComponent(typeof(Animator)) as Animator;
@@ -225,14 +222,12 @@ public partial class Actor : MonoBehaviour {
 
 		myAnimator.runtimeAnimatorController = (RuntimeAnimatorController)newAnimater;
 
-		other.updateAnimation();
+		this.updateAnimation();
 
 		waitChangeSize = true;
 	}
 
 	private void changeSizeMultiple(string size,Component[] animators){
-		var other=this;
-
 		Debug.Log("////////////MULTIPLE CHANGESIZE/////");
 
 		var background = AppObject.getGameObject("Scene");
@@ -281,11 +276,9 @@ public partial class Actor : MonoBehaviour {
 
 			(variable.gameObject.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).enabled= false;
 
-			var spriteReg =  variable.gameObject.GetComponent(typeof(SpriteRenderer))as SpriteRenderer;
-			
 			myAnimator.runtimeAnimatorController = (RuntimeAnimatorController)newAnimater;
 
-			other.updateAnimation();
+			this.updateAnimation();
 
 			randomRange++;
 		}
@@ -294,12 +287,10 @@ public partial class Actor : MonoBehaviour {
 	}
 	
 	public virtual void changeSize(string size){
-		var other=this;
-
 		Component[] animators =  transform.GetComponentsInChildren(typeof(Animator));
 		
-		if(animators.Length==1) other.changeSizeSingle(size);
-		else other.changeSizeMultiple(size,animators);
+		if(animators.Length==1) this.changeSizeSingle(size);
+		else this.changeSizeMultiple(size,animators);
 	}
 
 	public virtual void notifyAnima(string @event){
@@ -400,14 +391,12 @@ public partial class Actor : MonoBehaviour {
 	
 	public virtual float getHeight(){
 		if(this.renderer){
-			var pos= transform.position;
 			var spriteRenderer = this.renderer as SpriteRenderer;
 			return spriteRenderer.sprite.texture.height ;
 		}
 		else{
 
-			Component[] spriteRenderers =null;
-			spriteRenderers = GetComponentsInChildren(typeof(SpriteRenderer));
+			Component[] spriteRenderers = GetComponentsInChildren(typeof(SpriteRenderer));
 			float acum = 0;
 			for (int con=0; con<spriteRenderers.Length; con++){
 				var variable = spriteRenderers[con];
@@ -599,7 +588,7 @@ public partial class Actor : MonoBehaviour {
 		
 		this.actionQueue.push(new QueuedAction(() => {
 			this.waitTime = data.time;
-			this.waitTimeConsumed = 0;;
+			this.waitTimeConsumed = 0;
 			return true;
 		}));
 		
@@ -663,8 +652,6 @@ public partial class Actor : MonoBehaviour {
 	
 	public virtual void take(ItemInterface i, object onSuccess, string animation){
 
-		var other=this;
-
 		var data = new {
 			data = i,
 			onSuccess = onSuccess
@@ -675,7 +662,7 @@ public partial class Actor : MonoBehaviour {
 		this.startCutScence();
 
 		if(animation=="Default"){
-			if(this.direction== ActorDirection.Down) other._setDirection(ActorDirection.DownLeft);
+			if(this.direction== ActorDirection.Down) this._setDirection(ActorDirection.DownLeft);
 			this.actionQueue.push(new QueuedAction(() => { return this._setStatus(ActorStatus.Taking); }));
 		}
 		else
@@ -832,14 +819,12 @@ public partial class Actor : MonoBehaviour {
 	}
 
 	bool _waitTimeConsumed(){
-		var es = Time.time-waitTimeConsumed > waitTime2;
-		return es;
+		return Time.time-waitTimeConsumed > waitTime2;
 	}
 
 	void turnTo(Vector2 to){
 		var angle = getAngle(transform.position,to);
 		
-		var data = new UnityScript.Lang.Array();
 		ActorDirection addD = default(ActorDirection);
 		
 		if(angle>20 && angle<60) addD= ActorDirection.DownLeft;
@@ -858,8 +843,6 @@ public partial class Actor : MonoBehaviour {
 		var otherDiff = Mathf.Abs(8-diff);
 		
 		var min = diff;
-		
-		var poin = 1;
 		
 		if(otherDiff < diff ){
 			min = otherDiff;
@@ -966,10 +949,6 @@ public partial class Actor : MonoBehaviour {
 		
 
 		var from = new Vector3(fromX, fromY,0);
-		var to = new Vector3(toX,toY,0);
-			
-		to = (to - from).normalized;
-		var dist =  Vector3.Distance(  from, to);
 		
 		Debug.DrawLine( from, new Vector3(toX,toY,0), Color.red, 10, false ) ;
 		if(!Physics.Linecast(   from, new Vector3(toX,toY,0 ), out hitPoint, layerMask)){
@@ -1073,8 +1052,6 @@ public partial class Actor : MonoBehaviour {
 			
 			var hUp = Mathf.Abs( point.y - maxY);
 			var hDown = Mathf.Abs( point.y - minY);
-			var tUp = Mathf.Abs( point.y - toY);
-			var tDown = Mathf.Abs( point.y - toY);
 			
 			if(toY > point.y && hUp < hDown){
 				Debug.Log("VOY ARRIBA");
@@ -1118,9 +1095,6 @@ public partial class Actor : MonoBehaviour {
 		if(point.x == minX){
 			Debug.Log("COLISION DERECHA");
 			
-	
-			var tUp = Mathf.Abs( point.y - toY);
-			var tDown = Mathf.Abs( point.y - toY);
 			
 			if(toY > point.y){
 				Debug.Log("VOY ARRIBA");
@@ -1327,15 +1301,12 @@ public partial class Actor : MonoBehaviour {
 			Debug.Log(cuerpo);
 			Debug.Log(cuerpo.GetType());
 			
-			var sc = data.size;
 			var scale = cuerpo.transform.localScale;
-			scale.x = sc;
+			scale.x = data.size;
 			cuerpo.transform.localScale = scale;
 			
-			var sc2 = data.size;
-			var tmp = cuerpo.transform.localScale;
-			scale = tmp;
-			scale.y = sc2;
+			scale = cuerpo.transform.localScale;
+			scale.y = data.size;
 			cuerpo.transform.localScale = scale;
 			
 			var zSize = 0 -data.size;

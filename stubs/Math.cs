@@ -25,13 +25,6 @@ namespace UnityEngine {
 
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 
-		public Vector3 normalized {
-			get {
-				var length = Distance(this, zero);
-				return length == 0 ? zero : new Vector3(this.x / length, this.y / length, this.z / length);
-			}
-		}
-
 		public static Vector3 operator +(Vector3 a, Vector3 b){ return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b){ return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 
