@@ -1481,7 +1481,7 @@ public partial class Actor : MonoBehaviour {
 		return this._endText();
 	}
 	public virtual float getAngle(Vector2 fromVector, Vector2 toVector){
-		return 180 +( Mathf.Atan2((toVector.y - fromVector.y),(toVector.x - fromVector.x)) * 180 ) / 3.1415926f;
+		return 180 +( Mathf.Atan2((toVector.y - fromVector.y),(toVector.x - fromVector.x)) * 180 ) / Mathf.PI;
 	}
 	
 	public virtual string getAnimationName(){
