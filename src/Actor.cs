@@ -6,8 +6,6 @@ using System;
 
 public partial class Actor : MonoBehaviour {
 	
-	AnimationController animController;
-	
 	public Inventory inventory = null;
 	
 	public int speed=5;
