@@ -75,7 +75,7 @@ public partial class Actor : MonoBehaviour {
 	bool endingMoving;
 
 	bool waitChangeSize = false;
-	Vector3 waitChangeSizePoisition;
+	Vector3 waitChangeSizePosition;
 
 	int randomName;
 
@@ -203,7 +203,7 @@ public partial class Actor : MonoBehaviour {
 		else
 			path = "Animaciones/1080/Actores/"+this.name+"/"+size+"/"+this.name;
 		
-		var newAnimater = Resources.Load(path);
+		var newController = Resources.Load(path);
 
 		var currSprite = (GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).sprite;
 
@@ -218,7 +218,7 @@ public partial class Actor : MonoBehaviour {
 
 		(GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).enabled= false;
 
-		myAnimator.runtimeAnimatorController = (RuntimeAnimatorController)newAnimater;
+		myAnimator.runtimeAnimatorController = (RuntimeAnimatorController)newController;
 
 		this.updateAnimation();
 
@@ -234,7 +234,7 @@ public partial class Actor : MonoBehaviour {
 		randomName = randomRange;
 		var mainContainer = new GameObject(name+"Copy");
 
-		waitChangeSizePoisition = transform.position;
+		waitChangeSizePosition = transform.position;
 
 		for (int x=0; x<animators.Length;x++) {
 
@@ -245,7 +245,7 @@ public partial class Actor : MonoBehaviour {
 
 			Debug.Log(name+" cambio tamaño a "+path);
 
-			var newAnimater = Resources.Load(path);
+			var newController = Resources.Load(path);
 
 			var currSprite = (variable.gameObject.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).sprite;
 
@@ -274,7 +274,7 @@ public partial class Actor : MonoBehaviour {
 
 			(variable.gameObject.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).enabled= false;
 
-			myAnimator.runtimeAnimatorController = (RuntimeAnimatorController)newAnimater;
+			myAnimator.runtimeAnimatorController = (RuntimeAnimatorController)newController;
 
 			this.updateAnimation();
 
