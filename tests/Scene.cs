@@ -6,7 +6,7 @@ using Xunit;
 // The scene, Time and AppObject are static, as in Unity: the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// The scene of design section 5, built in code as the game's scene would hold it, with the hero
+// The scene, built in code as the game's scene would hold it, with the hero
 // awake. What the test before left is destroyed first.
 public static class Scene {
 
